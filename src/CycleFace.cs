@@ -67,7 +67,7 @@ public class CycleFace : MonoBehaviour {
 	}
 	public virtual void MoveToNewPosition(Vector3 newPosition)
 	{
-
+		StartCoroutine (GoToNewPosition (newPosition));
 	}
 
 	protected virtual IEnumerator GoToNewPosition (Vector3 newPos)
@@ -87,14 +87,14 @@ public class CycleFace : MonoBehaviour {
 		float time = distance / moveSpeed;
 
 		float t = 0;
-		// The loop stops before t reaches 1 and never sets newPos exactly, so the body stops up to
-		// one frame short.
 		while (t <1)
 		{
 			parentTrans.position = Vector3.Lerp (startPos, newPos, t);
 			yield return null;
 			t += Time.deltaTime / time;
 		}
+		// Sets the target exactly, since the loop ends with t just under 1.
+		parentTrans.position = newPos;
 
 	}
 
@@ -104,9 +104,8 @@ public class CycleFace : MonoBehaviour {
 		float deltaZ = dir.z;
 		float deltaX = dir.x;
 
-		// Atan only covers half a turn, so targets on the two sides of the z axis share one
-		// heading. A zero dir.z divides by zero and gives plus or minus 90 degrees.
-		float angleInDegrees = Mathf.Atan (deltaX / deltaZ) * 180 / Mathf.PI;
+		// Atan2 gives the heading for every side of the z axis.
+		float angleInDegrees = Mathf.Atan2 (deltaX, deltaZ) * 180 / Mathf.PI;
 		angleInDegrees += 180;
 
 		// Snaps to the final heading first, and the loop then turns it back to start and sweeps,

@@ -137,7 +137,11 @@ public class GameManager : MonoBehaviour {
 
 	private IEnumerator MakeChurch()
 	{
-		yield break;
+		for (int i = 0; i < churchParts.Length; i++)
+		{
+			churchParts [i].SetActive (true);
+			yield return new WaitForSeconds (1);
+		}
 	}
 
 	private void LockPlayerMovement()
