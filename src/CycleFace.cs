@@ -127,13 +127,13 @@ public class CycleFace : MonoBehaviour {
 	protected virtual IEnumerator SpinToVector3 (Vector3 target)
 	{
 		float spinTime = 1f;
-		Vector3 startPos = myTrans.localEulerAngles;
+		Vector3 startAngles = myTrans.localEulerAngles;
 		float t = 0;
 		while (t < 1)
 		{
-			float xAng = Mathf.LerpAngle(startPos.x, target.x, t);
-			float yAng = Mathf.LerpAngle(startPos.y, target.y, t);			
-			float zAng = Mathf.LerpAngle(startPos.z, target.z, t);
+			float xAng = Mathf.LerpAngle(startAngles.x, target.x, t);
+			float yAng = Mathf.LerpAngle(startAngles.y, target.y, t);			
+			float zAng = Mathf.LerpAngle(startAngles.z, target.z, t);
 
 			myTrans.localEulerAngles = new Vector3 (xAng,yAng,zAng);
 			yield return null;
