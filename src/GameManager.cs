@@ -33,7 +33,7 @@ public class GameManager : MonoBehaviour {
 	[SerializeField]
 	private GameObject marriageFace;
 
-	private bool firstCLick;
+	private bool firstClick;
 	/// <summary>
 	/// Caches the first GameManager found; returns null if the scene has none.
 	/// </summary>
@@ -94,11 +94,11 @@ public class GameManager : MonoBehaviour {
 			if (CursorCollider().tag == "Head")
 			{
 				// The guide responds to the first click only, so its walk never starts twice.
-				if (!firstCLick)
+				if (!firstClick)
 				{
 					CursorCollider().gameObject.GetComponent<FirstGuide> ().FirstGuideMovement ();
 					StartCoroutine (MakeChurch ());
-					firstCLick = true;
+					firstClick = true;
 				}
 
 			}
@@ -179,9 +179,9 @@ public class GameManager : MonoBehaviour {
 		return cursorTextureWhite;
 	}
 
-	private void ChangeCursor(Texture2D cursorText)
+	private void ChangeCursor(Texture2D cursorTexture)
 	{
-		Cursor.SetCursor (cursorText, Vector2.zero, CursorMode.Auto);
+		Cursor.SetCursor (cursorTexture, Vector2.zero, CursorMode.Auto);
 	}
 
 	public void MakeHousePeopleGrid()
@@ -202,8 +202,8 @@ public class GameManager : MonoBehaviour {
 				}
 				float zPos = firstHousePersonSpot.z + x * breakSpace;
 				// Ignores firstHousePersonSpot.y and always spawns at height 0.
-				GameObject con = Instantiate (housePerson, new Vector3 (xPos,0,zPos), Quaternion.identity) as GameObject;
-				con.transform.eulerAngles = new Vector3 (0, ang, 0);
+				GameObject clone = Instantiate (housePerson, new Vector3 (xPos,0,zPos), Quaternion.identity) as GameObject;
+				clone.transform.eulerAngles = new Vector3 (0, ang, 0);
 			}
 		}
 	}
