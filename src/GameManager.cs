@@ -125,7 +125,7 @@ public class GameManager : MonoBehaviour {
 			else if (CursorCollider ().GetComponent<MarriagePerson> () != null)
 			{
 				Debug.Log ("IN MARRIAGE");
-				CursorCollider ().GetComponent<MarriagePerson> ().ClickedForMarraige ();
+				CursorCollider ().GetComponent<MarriagePerson> ().ClickedForMarriage ();
 			}
 		}
 	}

@@ -13,19 +13,19 @@ public class MarriagePerson : CycleFace {
 		SetFace (FaceType.Love);
 	}
 
-	public void ClickedForMarraige()
+	public void ClickedForMarriage()
 	{
 		// Only the first click counts, so the particles and flight run once.
 		if (!clicked)
 		{
 			myParts.Play ();
-			StartCoroutine (MoveToPlayAndEnd ());
+			StartCoroutine (MoveToPlayerAndEnd ());
 			clicked = true;
 		}
 
 	}
 
-	private IEnumerator MoveToPlayAndEnd ()
+	private IEnumerator MoveToPlayerAndEnd ()
 	{
 		Vector3 start = transform.position;
 		// Reads the player position once, so the flight goes to where the player stood when
